@@ -94,6 +94,7 @@ public class JobTests
         Assert.Equal(30, manager.colums);
         Assert.Equal(12 * 30, manager.canvas.transform.childCount);
         Assert.All(Enumerable.Range(0, 12 * 30), id => Assert.Equal(".", Program.Token(manager, id)));
+        Program.Handle(manager, "mode");
         Program.Handle(manager, "click 31");
         Program.Handle(manager, "find");
         Assert.Equal("11", Program.Token(manager, 71));
