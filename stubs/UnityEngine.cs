@@ -197,7 +197,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (UnityAction call in listeners.ToList())
+            foreach (UnityAction call in listeners)
             {
                 call();
             }
