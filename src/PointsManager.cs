@@ -41,10 +41,12 @@ public class PointsManager : MonoBehaviour
         // edge.
         float gap = size * 2.5f;
         int n = 0;
-        for (float y = startCords.y; y < startCords.y + rows * gap; y += gap)
+        for (int row = 0; row < rows; row++)
         {
-            for (float x = startCords.x; x < startCords.x + colums * gap; x += gap)
-            { 
+            float y = startCords.y + row * gap;
+            for (int column = 0; column < colums; column++)
+            {
+                float x = startCords.x + column * gap;
                 GameObject newObject = new GameObject();
                 // onClick parses this name back into the id, so it must stay the plain number n.
                 newObject.name = n.ToString();
@@ -345,6 +347,9 @@ public class PointsManager : MonoBehaviour
                 return;
             }
         }
+        // The robot and the target never share a cell, so a click on either places nothing.
+        if (pointsList[id].number == 0 || pointsList[id].number == -3)
+            return;
         if (choice)
         {
             // Only one target is kept: the old one is cleared before the new one is marked.
@@ -434,6 +439,13 @@ public class PointsManager : MonoBehaviour
         {
             information.GetComponent<TextMeshProUGUI>().color = Color.blue;
             information.GetComponent<TextMeshProUGUI>().text = "Введено не число";
+            return;
+        }
+        // A size of zero or less fits no cell, so the grid is kept.
+        if (size <= 0)
+        {
+            information.GetComponent<TextMeshProUGUI>().color = Color.blue;
+            information.GetComponent<TextMeshProUGUI>().text = "Размер должен быть больше нуля";
             return;
         }
         // Rows and columns are whatever fits the fixed 385 by 880 area. Size 20 gives 19 rows and

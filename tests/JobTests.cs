@@ -103,9 +103,11 @@ public class JobTests
     [Theory]
     [InlineData("Робот не найден", "find")]
     [InlineData("Цель не найдена", "click 25", "find")]
+    [InlineData("Цель не найдена", "click 25", "mode", "click 25", "find")]
     [InlineData("Путь невозможен", "click 25", "mode", "click 150", "click 149 shift", "click 151 shift", "click 128 shift", "click 172 shift", "find")]
     [InlineData("Данные не введены", "click 25", "size")]
     [InlineData("Введено не число", "click 25", "size abc")]
+    [InlineData("Размер должен быть больше нуля", "click 25", "size -5")]
     public void ErrorsShowTheirMessageAndLeaveTheGrid(string message, params string[] lines)
     {
         PointsManager manager = Run(lines);
