@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -124,7 +123,7 @@ public class PointsManager : MonoBehaviour
     /// Gives a cell that is still empty the next step number. Walls, robot, target and numbered
     /// cells are left alone. Ids off the list are ignored.
     /// </summary>
-    public void check([DisallowNull] int id,[DisallowNull] int step)
+    public void check(int id, int step)
     {
         try
         {
