@@ -54,7 +54,7 @@ public class PointsManager : MonoBehaviour
 
                 newObject.transform.position = new Vector2(x,y);
                 newObject.transform.localScale = new Vector3(size, size, 1);
-                newObject.gameObject.layer = 5;
+                newObject.layer = 5;
 
 
                 //RectTransform
@@ -335,13 +335,13 @@ public class PointsManager : MonoBehaviour
         {
             if (Input.GetKey(KeyCode.LeftControl))
             {
-                pointsList[int.Parse(gameObject.transform.name)].number = -1;
+                pointsList[id].number = -1;
                 gameObject.GetComponent<Image>().color = Color.white;
                 return;
             }
             else
             {
-                pointsList[int.Parse(gameObject.transform.name)].number = -2;
+                pointsList[id].number = -2;
                 gameObject.GetComponent<Image>().color = Color.black;
                 return;
             }
@@ -361,7 +361,7 @@ public class PointsManager : MonoBehaviour
                 }
             }
             gameObject.GetComponentInChildren<TextMeshProUGUI>().text = "X";
-            pointsList[int.Parse(gameObject.transform.name)].number = -3;
+            pointsList[id].number = -3;
         }
         else
         {
@@ -376,7 +376,7 @@ public class PointsManager : MonoBehaviour
                 }
             }
             gameObject.GetComponentInChildren<Image>().sprite = robotSprite;
-            pointsList[int.Parse(gameObject.transform.name)].number = 0;
+            pointsList[id].number = 0;
         }
         
         
@@ -449,8 +449,8 @@ public class PointsManager : MonoBehaviour
         }
         // Rows and columns are whatever fits the fixed 385 by 880 area. Size 20 gives 19 rows and
         // 44 columns.
-        rows = (int)System.Math.Floor((double)(385f / size));
-        colums = (int)System.Math.Floor((double)(880f / size));
+        rows = (int)System.Math.Floor(385f / size);
+        colums = (int)System.Math.Floor(880f / size);
 
         // The column count is rounded up to even. Size 30 gives floor(29.33) = 29 columns, which
         // becomes 30.

@@ -88,8 +88,6 @@ namespace UnityEngine
             transform = AddComponent<Transform>();
         }
 
-        public GameObject gameObject => this;
-
         public T AddComponent<T>() where T : Component, new()
         {
             T component = new T();
