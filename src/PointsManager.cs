@@ -196,20 +196,20 @@ public class PointsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the names, finish is the robot cell (found by sprite) and start is the target (found
-    /// by its "X" text). The walk runs from target back to robot. The returned list starts at the
-    /// target and leaves out the robot cell.
+    /// The robot cell is found by its sprite, and current starts at the target, found by its "X"
+    /// text. The walk runs from target back to robot. The returned list starts at the target and
+    /// leaves out the robot cell.
     /// </summary>
     public List<int> createPath()
     {
 
 
         List<int> way = new List<int>() { };
-        int start = 0;
-        int finish = 0;
+        int current = 0;
+        int robot = 0;
         try
         {
-            finish = points.Keys.Where(p => points.GetValueOrDefault(p).GetComponent<Image>().sprite == robotSprite).First();
+            robot = points.Keys.Where(p => points.GetValueOrDefault(p).GetComponent<Image>().sprite == robotSprite).First();
         }
         catch(System.InvalidOperationException)
         {
@@ -219,7 +219,7 @@ public class PointsManager : MonoBehaviour
         }
         try
         {
-            start = points.Keys.Where(p => points.GetValueOrDefault(p).GetComponentInChildren<TextMeshProUGUI>().text == "X").First();
+            current = points.Keys.Where(p => points.GetValueOrDefault(p).GetComponentInChildren<TextMeshProUGUI>().text == "X").First();
         }
         catch (System.InvalidOperationException)
         {
@@ -231,13 +231,13 @@ public class PointsManager : MonoBehaviour
         int iterations = 0;
         // Each step moves to the smallest neighbour number, so it reaches 0 at the robot. The
         // 500-step cap stops an endless walk.
-        while (start != finish && iterations < 500)
+        while (current != robot && iterations < 500)
         {
-            way.Add(start);
-            start = chooseSmaller(start);
+            way.Add(current);
+            current = chooseSmaller(current);
 
             // -1 means no numbered neighbour. chooseSmaller has already shown its message.
-            if (start == -1)
+            if (current == -1)
             {
                 way.Clear();
                 return null;
