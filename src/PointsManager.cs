@@ -25,7 +25,7 @@ public class PointsManager : MonoBehaviour
 
     private Dictionary<int, GameObject> points;
     private List<Point> pointsList;
-    private bool choice;
+    private bool placeTarget;
     private bool showGrid = true;
     void Start()
     {
@@ -314,16 +314,17 @@ public class PointsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Flips the click mode. When choice is true a click places the target, otherwise the robot.
+    /// Flips the click mode. When placeTarget is true a click places the target, otherwise the
+    /// robot.
     /// </summary>
     public void onChange()
     {
-        if (choice)
+        if (placeTarget)
         {
-            choice = false;
+            placeTarget = false;
             return;
         }
-        choice = true;
+        placeTarget = true;
     }
     public void onClick()
     {
@@ -349,7 +350,7 @@ public class PointsManager : MonoBehaviour
         // The robot and the target never share a cell, so a click on either places nothing.
         if (pointsList[id].number == 0 || pointsList[id].number == -3)
             return;
-        if (choice)
+        if (placeTarget)
         {
             // Only one target is kept: the old one is cleared before the new one is marked.
             foreach (Point point in pointsList)
