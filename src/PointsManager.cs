@@ -328,8 +328,8 @@ public class PointsManager : MonoBehaviour
     }
     public void onClick()
     {
-        GameObject gameObject = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-        int id = int.Parse(gameObject.transform.name);
+        GameObject cell = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        int id = int.Parse(cell.transform.name);
         // Shift makes a wall and Shift+Ctrl clears one. The robot and target cells cannot be
         // changed this way.
         if (Input.GetKey(KeyCode.LeftShift) && pointsList[id].number != 0 && pointsList[id].number != -3)
@@ -337,13 +337,13 @@ public class PointsManager : MonoBehaviour
             if (Input.GetKey(KeyCode.LeftControl))
             {
                 pointsList[id].number = -1;
-                gameObject.GetComponent<Image>().color = Color.white;
+                cell.GetComponent<Image>().color = Color.white;
                 return;
             }
             else
             {
                 pointsList[id].number = -2;
-                gameObject.GetComponent<Image>().color = Color.black;
+                cell.GetComponent<Image>().color = Color.black;
                 return;
             }
         }
@@ -361,7 +361,7 @@ public class PointsManager : MonoBehaviour
                     points.GetValueOrDefault(point.id).GetComponentInChildren<TextMeshProUGUI>().text = "";
                 }
             }
-            gameObject.GetComponentInChildren<TextMeshProUGUI>().text = "X";
+            cell.GetComponentInChildren<TextMeshProUGUI>().text = "X";
             pointsList[id].number = -3;
         }
         else
@@ -376,7 +376,7 @@ public class PointsManager : MonoBehaviour
                    points.GetValueOrDefault(point.id).GetComponent<Image>().sprite = Sprite;
                 }
             }
-            gameObject.GetComponentInChildren<Image>().sprite = robotSprite;
+            cell.GetComponentInChildren<Image>().sprite = robotSprite;
             pointsList[id].number = 0;
         }
         
@@ -460,9 +460,9 @@ public class PointsManager : MonoBehaviour
         startCords = new Vector2(0 - size - 8f, size + 10);
         // The whole grid is destroyed and rebuilt by Start with the new size, so all walls, the
         // robot and the target are lost.
-        foreach(GameObject gameObject in points.Values)
+        foreach(GameObject cell in points.Values)
         {
-            Destroy(gameObject);
+            Destroy(cell);
         }
         points.Clear();
         pointsList.Clear();
